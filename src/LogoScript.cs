@@ -65,7 +65,7 @@ public class LogoScript : MonoBehaviour {
 
     public void EndLogo()
     {
- 
+        isInit = true;
     }
 
     int connect = 0;

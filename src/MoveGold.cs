@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public class MoveGold : MonoBehaviour 
+public class MoveGold : MonoBehaviour, IPlayController 
 {
     public void moveGetGold(float moveX, float moveY)
     {
@@ -19,12 +19,24 @@ public class MoveGold : MonoBehaviour
         ht1.Add("oncomplete", "TweenEnd");
 
         iTween.MoveTo(this.gameObject, ht1);
+        GameGlobal.om_coin_manager.Add(this.gameObject);
     }
 
     public void TweenEnd()
     {
         // Each coin is single-use and removed when it arrives.
+        GameGlobal.om_coin_manager.Remove(this.gameObject);
         Destroy(this.gameObject);
+    }
+
+    public void Game_Pause()
+    {
+        GetComponent<iTween>().enabled = false;
+    }
+
+    public void Game_Resume()
+    {
+        GetComponent<iTween>().enabled = true;
     }
 
 

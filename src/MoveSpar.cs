@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public class MoveSpar : MonoBehaviour
+public class MoveSpar : MonoBehaviour, IPlayController
 {
     public void moveGetSpar(float moveX, float moveY)
     {
@@ -18,10 +18,22 @@ public class MoveSpar : MonoBehaviour
         ht1.Add("oncomplete", "TweenEnd");
 
         iTween.MoveTo(this.gameObject, ht1);
+        GameGlobal.om_coin_manager.Add(this.gameObject);
     }
 
     public void TweenEnd()
     {
+        GameGlobal.om_coin_manager.Remove(this.gameObject);
         Destroy(this.gameObject);
+    }
+
+    public void Game_Pause()
+    {
+        GetComponent<iTween>().enabled = false;
+    }
+
+    public void Game_Resume()
+    {
+        GetComponent<iTween>().enabled = true;
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Keyboard test: an arrow key plays the attack, dashes at 35 units/s and faces that way by the
 /// sign of the x scale.
 /// </summary>
-public class PCtrl : MonoBehaviour
+public class PCtrl : MonoBehaviour, IPlayController
 {
     public Animator animator;
     private Rigidbody2D rigid;
@@ -50,5 +50,15 @@ public class PCtrl : MonoBehaviour
         rigid.velocity = new Vector2(35, 0);
         orginLocalScale.x = localScaleX;
         transform.localScale = orginLocalScale;
+    }
+    Vector2 pauseVelocity;
+    public void Game_Pause() {
+        animator.speed = 0;
+        pauseVelocity = rigid.velocity;
+        rigid.velocity = new Vector2(0, 0);
+    }
+    public void Game_Resume() {
+        animator.speed = 1;
+        rigid.velocity = pauseVelocity;
     }
 }

@@ -5,6 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
 using System.Security.Cryptography;
+using System.IO;
+using System.Linq;
 
 namespace AssetBundles
 {
@@ -192,4 +194,158 @@ namespace AssetBundles
 		}
         #endregion
     }
+	/// <summary>
+	/// 热更组件: compares the bundle server's version.json with the cache's and downloads the
+	/// bundles whose hash changed into persistentDataPath/bundles.
+	/// </summary>
+	public class AssetBundleUpdate : MonoBehaviour
+	{
+		public static bool IsInitialize;
+		public static bool IsLoadLoadManager;
+		public static string CachePath { get { return Path.Combine(Application.persistentDataPath, "bundles"); } }
+		/// <summary> Where the bundle server is (the setting). </summary>
+		public string downloadURL;
+		public string Error = string.Empty;
+		public UpdateTestingUI testingUI;
+		public bool downloadNetworkYes;
+		public bool downloadNetErrorWWWs;
+		public bool isInNetDoloading;
+		public float netProgress;
+		public long newDownloadFromNetworkSize;
+		public long currentNetDownloadSize;
+		public long totalNetDownloadSize;
+		public event Action<AssetBundleUpdate, string[], string> OnNetDownloadCancel;
+		public event Action<AssetBundleUpdate, string[], string> OnDownloadCompleted;
+		public event Action<AssetBundleUpdate> OnDownloadNetWWWsError;
+		/// <summary> Per request key: gives more names to fetch after a download, or none. </summary>
+		public Dictionary<string, Func<AssetBundleUpdate, string[], string[], string[]>> OnNetCompletedDownload = new Dictionary<string, Func<AssetBundleUpdate, string[], string[], string[]>>();
+		private StreamingAssetBundleInfo serverInfo;
+		private StreamingAssetBundleInfo cacheInfo;
+		private Dictionary<string, long> sizes = new Dictionary<string, long>();
+		private List<StreamingAssetBundle> downloads = new List<StreamingAssetBundle>();
+		private List<StreamingAssetBundle> errorDownloads = new List<StreamingAssetBundle>();
+
+		void Start()
+		{
+			StartCoroutine(Init());
+		}
+
+		public void ResetInit()
+		{
+			Error = string.Empty;
+			StartCoroutine(Init());
+		}
+
+		IEnumerator Init()
+		{
+			IsInitialize = false;
+			WWW www = new WWW(downloadURL + "/version.json");
+			yield return www;
+			if (!string.IsNullOrEmpty(www.error))
+			{
+				Error = www.error;
+				yield break;
+			}
+			serverInfo = new StreamingAssetBundleInfo();
+			foreach (JsonData bundle in JsonMapper.ToObject(www.text)["bundles"])
+			{
+				serverInfo.bundles.Add(new StreamingAssetBundle { name = (string)bundle["name"], hash128 = (string)bundle["hash128"] });
+				sizes[(string)bundle["name"]] = long.Parse(bundle["size"].ToString());
+			}
+			string cacheFile = Path.Combine(CachePath, "version.json");
+			cacheInfo = File.Exists(cacheFile) ? JsonMapper.ToObject<StreamingAssetBundleInfo>(File.ReadAllText(cacheFile)) : new StreamingAssetBundleInfo();
+			IsInitialize = true;
+		}
+
+		public string GetNewRequestGuid()
+		{
+			return Guid.NewGuid().ToString();
+		}
+
+		/// <summary>
+		/// The server's bundles that neither array holds (null holds none).
+		/// </summary>
+		public static string[] LoadFirstAssets(AssetBundleUpdate abu, string[] request, string[] netDownload)
+		{
+			return abu.serverInfo.bundles.Select(b => b.name).Where(n => (request == null || !request.Contains(n)) && (netDownload == null || !netDownload.Contains(n))).ToArray();
+		}
+
+		public void LoadAssets(string[] names, string key)
+		{
+			StartCoroutine(Load(names, key));
+		}
+
+		IEnumerator Load(string[] names, string key)
+		{
+			string[] request = names;
+			while (request.Length > 0)
+			{
+				// A bundle is fetched when the cache lacks its hash; a name asked twice counts once.
+				downloads = serverInfo.bundles.Where(b => request.Contains(b.name) && !cacheInfo.bundles.Any(c => c.name == b.name && c.hash128 == b.hash128)).ToList();
+				if (downloads.Count == 0)
+					break;
+				string[] downloaded = downloads.Select(b => b.name).ToArray();
+				newDownloadFromNetworkSize = downloads.Sum(b => sizes[b.name]);
+				testingUI = UpdateTestingUI.CreateUI();
+				yield return testingUI.WaitClick(this);
+				if (!downloadNetworkYes)
+				{
+					if (OnNetDownloadCancel != null)
+						OnNetDownloadCancel(this, names, key);
+					yield break;
+				}
+				yield return Download();
+				Func<AssetBundleUpdate, string[], string[], string[]> next;
+				request = OnNetCompletedDownload.TryGetValue(key, out next) && next != null ? next(this, request, downloaded) : new string[0];
+			}
+			if (OnDownloadCompleted != null)
+				OnDownloadCompleted(this, names, key);
+		}
+
+		IEnumerator Download()
+		{
+			isInNetDoloading = true;
+			totalNetDownloadSize = newDownloadFromNetworkSize;
+			currentNetDownloadSize = 0;
+			netProgress = 0;
+			while (downloads.Count > 0)
+			{
+				StreamingAssetBundle bundle = downloads[0];
+				downloads.RemoveAt(0);
+				WWW www = new WWW(downloadURL + "/" + bundle.name);
+				yield return www;
+				if (!string.IsNullOrEmpty(www.error))
+				{
+					errorDownloads.Add(bundle);
+				}
+				else
+				{
+					string file = Path.Combine(CachePath, bundle.name);
+					Directory.CreateDirectory(Path.GetDirectoryName(file));
+					File.WriteAllBytes(file, www.bytes);
+					cacheInfo.bundles.RemoveAll(b => b.name == bundle.name);
+					cacheInfo.bundles.Add(bundle);
+					File.WriteAllText(Path.Combine(CachePath, "version.json"), JsonMapper.ToJson(cacheInfo));
+					currentNetDownloadSize += sizes[bundle.name];
+					netProgress = totalNetDownloadSize > 0 ? (float)currentNetDownloadSize / totalNetDownloadSize : 1;
+				}
+				if (downloads.Count == 0 && errorDownloads.Count > 0)
+				{
+					// Waits for the owner's answer; DownloadErrorNetWWWs puts the failed ones back.
+					downloadNetErrorWWWs = false;
+					if (OnDownloadNetWWWsError != null)
+						OnDownloadNetWWWsError(this);
+					while (!downloadNetErrorWWWs)
+						yield return null;
+				}
+			}
+			isInNetDoloading = false;
+		}
+
+		public void DownloadErrorNetWWWs()
+		{
+			downloads.AddRange(errorDownloads);
+			errorDownloads.Clear();
+		}
+	}
 }

@@ -1,0 +1,78 @@
+// The start: plays the Unity engine for the game's first scene, the logo scene. It publishes the
+// bundles, builds the scene, ends the logo animation and runs frames until the game is ready.
+using System;
+using System.IO;
+using System.Linq;
+using AssetBundles;
+using LitJson;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+
+    /// <summary>
+    /// The prefabs of the screens the first scene opens, as the editor would hold them.
+    /// </summary>
+    public static void AddPrefabs()
+    {
+        EngineHost.AddPrefab("Load/Prefabs/UpdateTestingUI", () =>
+        {
+            GameObject go = new GameObject("UpdateTestingUI");
+            UpdateTestingUI ui = go.AddComponent<UpdateTestingUI>();
+            ui.tip1 = Child(go, "tip1");
+            ui.tip2 = Child(go, "tip2");
+            ui.tip2_info = Child(ui.tip2, "info");
+            ui.tip2_info.AddComponent<Text>();
+            ui.downloadTipInfo = Child(go, "downloadTipInfo").AddComponent<Text>();
+            ui.downloadInfo = Child(go, "downloadInfo").AddComponent<Text>();
+            ui.downloadProgress = Child(go, "downloadProgress").AddComponent<Slider>();
+            return go;
+        });
+        EngineHost.AddPrefab("FuncModule/tipPanel", () =>
+        {
+            GameObject go = new GameObject("tipPanel");
+            TipPanel panel = go.AddComponent<TipPanel>();
+            panel.txtTip = Child(go, "tip").AddComponent<Text>();
+            panel.btnClose = Child(go, "btnClose");
+            return go;
+        });
+    }
+
+    static int Main()
+    {
+        Application.persistentDataPath = Path.Combine(AppContext.BaseDirectory, "save");
+        string url = BundleServer.Publish(Path.Combine(AppContext.BaseDirectory, "Bundles"), Path.Combine(AppContext.BaseDirectory, "server"));
+        AddPrefabs();
+        GameObject logo = new GameObject("Logo");
+        AssetBundleUpdate update = logo.AddComponent<AssetBundleUpdate>();
+        update.downloadURL = url;
+        LogoScript logoScript = logo.AddComponent<LogoScript>();
+        logoScript.updateTesting = update;
+        logoScript.EndLogo();
+
+        string shown = null;
+        for (int frame = 0; frame < 3000 && !LogoScript.isOk && !EngineHost.quitRequested; frame++)
+        {
+            EngineHost.Frame();
+            if (update.testingUI && update.testingUI.downloadInfo.text != shown)
+                Console.WriteLine("Update screen: " + (shown = update.testingUI.downloadInfo.text));
+        }
+        if (!LogoScript.isOk)
+        {
+            Console.WriteLine(EngineHost.quitRequested ? "The game quit." : "Timed out before the game was ready.");
+            return 1;
+        }
+        JsonData cached = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AssetBundleUpdate.CachePath, "version.json")))["bundles"];
+        Console.WriteLine("Loaded " + cached.Count + " bundles: " + string.Join(", ", Enumerable.Range(0, cached.Count).Select(i => (string)cached[i]["name"])));
+        Console.WriteLine("Language table: loginPanel.1 = \"" + Language.Get("loginPanel.1") + "\"");
+        Console.WriteLine("Downloaded this run: " + (shown == null ? "nothing, all cached" : shown));
+        return 0;
+    }
+}
