@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Reflection;
+using AssetBundles;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -18,6 +20,46 @@ public abstract class SceneTest
         EngineHost.Reset();
         Application.persistentDataPath = Path.Combine(folder, "save");
         Program.AddPrefabs();
+        EngineHost.AddPrefab("FuncModule/noTouch", () =>
+        {
+            GameObject go = new GameObject("noTouch");
+            Program.Child(go, "loading");
+            return go;
+        });
+        EngineHost.AddPrefab("FuncModule/panelGetPrize", () =>
+        {
+            PanelGetPrize panel = Add<PanelGetPrize>("panelGetPrize");
+            panel.txtTitle = Program.Child(panel.gameObject, "title").AddComponent<Text>();
+            panel.txtNum = Program.Child(panel.gameObject, "num").AddComponent<Text>();
+            panel.txtInfo = Program.Child(panel.gameObject, "info").AddComponent<Text>();
+            panel.icon = Program.Child(panel.gameObject, "icon").AddComponent<Image>();
+            return panel.gameObject;
+        });
+    }
+
+    protected static string Bundles { get { return Path.Combine(AppContext.BaseDirectory, "Bundles"); } }
+
+    /// <summary>
+    /// Publishes the bundles straight into the cache and loads the named ones, as the logo scene leaves them.
+    /// </summary>
+    protected static void LoadBundles(params string[] names)
+    {
+        BundleServer.Publish(Bundles, AssetBundleUpdate.CachePath);
+        LoadManager.Instance.Init();
+        LoadManager.LoadAssetBundle(names, "test", null, null, null);
+    }
+
+    protected static void RunUntil(Func<bool> done, int frames = 2000)
+    {
+        for (int i = 0; i < frames && !done(); i++)
+            EngineHost.Frame();
+        Assert.True(done(), "not reached in " + frames + " frames");
+    }
+
+    protected static T Shown<T>(string prefab) where T : Component
+    {
+        GameObject go = GameObject.Find(prefab + "(Clone)");
+        return go ? go.GetComponent<T>() : null;
     }
 
     protected static T Field<T>(object target, string name)

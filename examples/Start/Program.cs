@@ -45,17 +45,26 @@ public static class Program
         });
     }
 
-    static int Main()
+    /// <summary>
+    /// The logo scene, its animation ended: AssetBundleUpdate pointed at the bundle server, and LogoScript.
+    /// </summary>
+    public static AssetBundleUpdate BuildLogoScene(string url)
     {
-        Application.persistentDataPath = Path.Combine(AppContext.BaseDirectory, "save");
-        string url = BundleServer.Publish(Path.Combine(AppContext.BaseDirectory, "Bundles"), Path.Combine(AppContext.BaseDirectory, "server"));
-        AddPrefabs();
         GameObject logo = new GameObject("Logo");
         AssetBundleUpdate update = logo.AddComponent<AssetBundleUpdate>();
         update.downloadURL = url;
         LogoScript logoScript = logo.AddComponent<LogoScript>();
         logoScript.updateTesting = update;
         logoScript.EndLogo();
+        return update;
+    }
+
+    static int Main()
+    {
+        Application.persistentDataPath = Path.Combine(AppContext.BaseDirectory, "save");
+        string url = BundleServer.Publish(Path.Combine(AppContext.BaseDirectory, "Bundles"), Path.Combine(AppContext.BaseDirectory, "server"));
+        AddPrefabs();
+        AssetBundleUpdate update = BuildLogoScene(url);
 
         string shown = null;
         for (int frame = 0; frame < 3000 && !LogoScript.isOk && !EngineHost.quitRequested; frame++)
