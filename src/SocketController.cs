@@ -51,6 +51,8 @@ public class SocketController : MonoBehaviour
             showLoading();
         int id = ++lastId;
         waiting[id] = new KeyValuePair<Action<JsonData>, bool>(callBack, loading);
+        if (data != null && data.GetJsonType() == JsonType.None)
+            data.SetJsonType(JsonType.Object);
         JsonData request = new JsonData();
         request["id"] = id;
         request["api"] = name;
