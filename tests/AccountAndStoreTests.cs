@@ -21,13 +21,13 @@ public class AccountAndStoreTests : SceneTest
         {
             GameObject go = Program.Child(panel.gameObject, name);
             go.AddComponent<Text>();
-            typeof(LoginPanel).GetField(name).SetValue(panel, go);
+            SetField(panel, name, go);
         }
         foreach (string name in new[] { "userNameLogin", "passwordLogin", "userNameRegister", "passwordRegister" })
         {
             GameObject go = Program.Child(panel.gameObject, name);
             go.AddComponent<InputField>();
-            typeof(LoginPanel).GetField(name).SetValue(panel, go);
+            SetField(panel, name, go);
         }
         panel.loginToggle = Program.Child(panel.gameObject, "loginToggle").AddComponent<Toggle>();
         panel.registerToggle = Program.Child(panel.gameObject, "registerToggle").AddComponent<Toggle>();

@@ -10,9 +10,9 @@ public class AssetJobTests : SceneTest
         GameObject go = new GameObject("progress");
         go.SetActive(false);
         LoadProgressUI ui = go.AddComponent<LoadProgressUI>();
-        typeof(LoadProgressUI).GetField("Progress", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(ui, Program.Child(go, "bar").AddComponent<Slider>());
-        typeof(LoadProgressUI).GetField("Background", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(ui, Program.Child(go, "bg").AddComponent<Image>());
-        typeof(LoadProgressUI).GetField("txtPro", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(ui, Program.Child(go, "txt").AddComponent<Text>());
+        SetField(ui, "Progress", Program.Child(go, "bar").AddComponent<Slider>());
+        SetField(ui, "Background", Program.Child(go, "bg").AddComponent<Image>());
+        SetField(ui, "txtPro", Program.Child(go, "txt").AddComponent<Text>());
         return ui;
     }
 
@@ -83,7 +83,7 @@ public class AssetJobTests : SceneTest
         go.SetActive(false);
         go.AddComponent<Image>();
         ICO_LOAD icon = go.AddComponent<ICO_LOAD>();
-        typeof(ICO_LOAD).GetField("url", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(icon, url);
+        SetField(icon, "url", url);
         return icon;
     }
 

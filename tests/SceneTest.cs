@@ -67,6 +67,11 @@ public abstract class SceneTest
         return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
     }
 
+    protected static void SetField(object target, string name, object value)
+    {
+        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+    }
+
     protected static T Add<T>(string name) where T : Component
     {
         return new GameObject(name).AddComponent<T>();

@@ -171,11 +171,6 @@ public class ScreenJobTests : SceneTest
         return button;
     }
 
-    static void SetField(object target, string name, object value)
-    {
-        target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
-    }
-
     [Fact]
     public void BuyButtonsShowLockPriceAndWhatCanBeAfforded()
     {

@@ -28,8 +28,8 @@ public class ServerJobTests : SceneTest, System.IDisposable
     {
         T cell = Add<T>("cell");
         Text timeCD = Program.Child(cell.gameObject, "timeCD").AddComponent<Text>();
-        typeof(T).GetField("timeCD").SetValue(cell, timeCD);
-        typeof(T).GetField("baseCostGet").SetValue(cell, new Base_costGet { id = 4, get = "1000,2000" });
+        SetField(cell, "timeCD", timeCD);
+        SetField(cell, "baseCostGet", new Base_costGet { id = 4, get = "1000,2000" });
         button = Program.Child(cell.gameObject, "button").AddComponent<TButton>();
         return cell;
     }

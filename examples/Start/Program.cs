@@ -70,7 +70,7 @@ public static class Program
         for (int frame = 0; frame < 3000 && !LogoScript.isOk && !EngineHost.quitRequested; frame++)
         {
             EngineHost.Frame();
-            if (update.testingUI && update.testingUI.downloadInfo.text != shown)
+            if (update.testingUI && update.testingUI.downloadInfo.text != string.Empty && update.testingUI.downloadInfo.text != shown)
                 Console.WriteLine("Update screen: " + (shown = update.testingUI.downloadInfo.text));
         }
         if (!LogoScript.isOk)
