@@ -1,4 +1,3 @@
-using System.Linq;
 using com.xl.starads;
 using UnityEngine;
 using UnityEngine.UI;
