@@ -19,18 +19,18 @@ public class AccountAndStoreTests : SceneTest
         LoginPanel panel = Add<LoginPanel>("login panel");
         foreach (string name in new[] { "login", "register", "topTxt", "usernameTxt", "passwordTxt", "toggleTxt", "buttonTxt", "txt1", "txt2", "txt3", "txt4" })
         {
-            GameObject go = Program.Child(panel.gameObject, name);
+            GameObject go = Child(panel.gameObject, name);
             go.AddComponent<Text>();
             SetField(panel, name, go);
         }
         foreach (string name in new[] { "userNameLogin", "passwordLogin", "userNameRegister", "passwordRegister" })
         {
-            GameObject go = Program.Child(panel.gameObject, name);
+            GameObject go = Child(panel.gameObject, name);
             go.AddComponent<InputField>();
             SetField(panel, name, go);
         }
-        panel.loginToggle = Program.Child(panel.gameObject, "loginToggle").AddComponent<Toggle>();
-        panel.registerToggle = Program.Child(panel.gameObject, "registerToggle").AddComponent<Toggle>();
+        panel.loginToggle = Child(panel.gameObject, "loginToggle").AddComponent<Toggle>();
+        panel.registerToggle = Child(panel.gameObject, "registerToggle").AddComponent<Toggle>();
         EngineHost.Frame();
         return panel;
     }

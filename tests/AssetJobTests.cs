@@ -10,9 +10,9 @@ public class AssetJobTests : SceneTest
         GameObject go = new GameObject("progress");
         go.SetActive(false);
         LoadProgressUI ui = go.AddComponent<LoadProgressUI>();
-        SetField(ui, "Progress", Program.Child(go, "bar").AddComponent<Slider>());
-        SetField(ui, "Background", Program.Child(go, "bg").AddComponent<Image>());
-        SetField(ui, "txtPro", Program.Child(go, "txt").AddComponent<Text>());
+        SetField(ui, "Progress", Child(go, "bar").AddComponent<Slider>());
+        SetField(ui, "Background", Child(go, "bg").AddComponent<Image>());
+        SetField(ui, "txtPro", Child(go, "txt").AddComponent<Text>());
         return ui;
     }
 
@@ -128,7 +128,6 @@ public class AssetJobTests : SceneTest
     [Fact]
     public void ScreenshotsAreWritten()
     {
-        EngineHost.AddPrefab("ScreenShots", () => Add<ScreenShots>("ScreenShots").gameObject);
         ScreenShots shots = ScreenShots.Instance;
         Assert.Same(shots, ScreenShots.Instance);
         string jpg = Path.Combine(Application.persistentDataPath, "ScreenshotDefend.jpg");

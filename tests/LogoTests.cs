@@ -26,7 +26,6 @@ public class LogoTests : SceneTest
         Assert.Equal(1f, update.netProgress);
 
         EngineHost.Reset();
-        Program.AddPrefabs();
         Start();
         RunUntil(() => LogoScript.isOk);
         Assert.Null(update.testingUI);

@@ -32,7 +32,6 @@ public class RuleTests : SceneTest
         List<string> fetched = new List<string>();
         System.Action load = () =>
         {
-            Program.AddPrefabs();
             AssetBundleUpdate update = new GameObject("update").AddComponent<AssetBundleUpdate>();
             update.downloadURL = url;
             bool done = false;
@@ -102,8 +101,8 @@ public class RuleTests : SceneTest
     public void TutorialStepsComeInOrder()
     {
         TeachManager teach = Add<TeachManager>("teach");
-        GameObject container = Program.Child(Program.Child(teach.gameObject, "Canvas_Teach"), "container");
-        GameObject parent = new GameObject("parent"), target = Program.Child(parent, "target");
+        GameObject container = Child(Child(teach.gameObject, "Canvas_Teach"), "container");
+        GameObject parent = new GameObject("parent"), target = Child(parent, "target");
         TeachManager.doMission(TeachManager.BtnCloseGold, target);
         TeachManager.finshMission(TeachManager.BtnCloseGold);
         Assert.False(TeachManager.TeachLayer.activeSelf);

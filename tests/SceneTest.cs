@@ -3,13 +3,12 @@ using System.IO;
 using System.Reflection;
 using AssetBundles;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts with a clean engine, its own persistentDataPath and the scene's prefabs.
+/// Each test starts with a clean engine and its own persistentDataPath.
 /// </summary>
 public abstract class SceneTest
 {
@@ -19,22 +18,6 @@ public abstract class SceneTest
     {
         EngineHost.Reset();
         Application.persistentDataPath = Path.Combine(folder, "save");
-        Program.AddPrefabs();
-        EngineHost.AddPrefab("FuncModule/noTouch", () =>
-        {
-            GameObject go = new GameObject("noTouch");
-            Program.Child(go, "loading");
-            return go;
-        });
-        EngineHost.AddPrefab("FuncModule/panelGetPrize", () =>
-        {
-            PanelGetPrize panel = Add<PanelGetPrize>("panelGetPrize");
-            panel.txtTitle = Program.Child(panel.gameObject, "title").AddComponent<Text>();
-            panel.txtNum = Program.Child(panel.gameObject, "num").AddComponent<Text>();
-            panel.txtInfo = Program.Child(panel.gameObject, "info").AddComponent<Text>();
-            panel.icon = Program.Child(panel.gameObject, "icon").AddComponent<Image>();
-            return panel.gameObject;
-        });
     }
 
     protected static string Bundles { get { return Path.Combine(AppContext.BaseDirectory, "Bundles"); } }
@@ -70,6 +53,13 @@ public abstract class SceneTest
     protected static void SetField(object target, string name, object value)
     {
         target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+    }
+
+    protected static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
     }
 
     protected static T Add<T>(string name) where T : Component

@@ -160,13 +160,13 @@ public class ScreenJobTests : SceneTest
         BtnBuyType button = Add<BtnBuyType>("buy");
         parts = new Dictionary<string, GameObject>();
         foreach (string name in new[] { "btn_LvUp", "btn_wordLvUp", "btn_wordUnLock", "comp_Money", "comp_Lock" })
-            SetField(button, name, parts[name] = Program.Child(button.gameObject, name));
-        parts["img_enabled"] = Program.Child(parts["btn_LvUp"], "img_enabled");
-        SetField(button, "txt_Tips", Program.Child(button.gameObject, "txt_Tips").AddComponent<Text>());
-        SetField(button, "txt_Money", Program.Child(button.gameObject, "txt_Money").AddComponent<Text>());
-        Gold_Spar mark = Program.Child(button.gameObject, "gold_spar").AddComponent<Gold_Spar>();
-        mark.gold = parts["gold"] = Program.Child(mark.gameObject, "gold");
-        mark.spar = parts["spar"] = Program.Child(mark.gameObject, "spar");
+            SetField(button, name, parts[name] = Child(button.gameObject, name));
+        parts["img_enabled"] = Child(parts["btn_LvUp"], "img_enabled");
+        SetField(button, "txt_Tips", Child(button.gameObject, "txt_Tips").AddComponent<Text>());
+        SetField(button, "txt_Money", Child(button.gameObject, "txt_Money").AddComponent<Text>());
+        Gold_Spar mark = Child(button.gameObject, "gold_spar").AddComponent<Gold_Spar>();
+        mark.gold = parts["gold"] = Child(mark.gameObject, "gold");
+        mark.spar = parts["spar"] = Child(mark.gameObject, "spar");
         SetField(button, "gold_spar", mark);
         return button;
     }

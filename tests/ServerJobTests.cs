@@ -26,10 +26,10 @@ public class ServerJobTests : SceneTest, System.IDisposable
     static T Cell<T, TButton>(out TButton button) where T : Component where TButton : Component
     {
         T cell = Add<T>("cell");
-        Text timeCD = Program.Child(cell.gameObject, "timeCD").AddComponent<Text>();
+        Text timeCD = Child(cell.gameObject, "timeCD").AddComponent<Text>();
         SetField(cell, "timeCD", timeCD);
         SetField(cell, "baseCostGet", new Base_costGet { id = 4, get = "1000,2000" });
-        button = Program.Child(cell.gameObject, "button").AddComponent<TButton>();
+        button = Child(cell.gameObject, "button").AddComponent<TButton>();
         return cell;
     }
 
@@ -73,7 +73,7 @@ public class ServerJobTests : SceneTest, System.IDisposable
     public void TheGoldAdRunsTheTutorialStepsAndOpensThePrizeAboveTheMask()
     {
         TeachManager teach = Add<TeachManager>("teach");
-        GameObject container = Program.Child(Program.Child(teach.gameObject, "Canvas_Teach"), "container");
+        GameObject container = Child(Child(teach.gameObject, "Canvas_Teach"), "container");
         GetCoinsButton button;
         GoldCell cell = Cell<GoldCell, GetCoinsButton>(out button);
         EngineHost.Run(1);

@@ -31,9 +31,9 @@ public class ToolTests : SceneTest
         Assert.False(total.ContainsKey("unknown"));
 
         GameObject root = new GameObject("root");
-        GameObject a = Program.Child(root, "a");
-        Program.Child(a, "a1");
-        Program.Child(root, "b");
+        GameObject a = Child(root, "a");
+        Child(a, "a1");
+        Child(root, "b");
         Assert.Equal(new[] { "root", "a", "a1", "b" }, Func.getAllChild(root).ConvertAll(g => g.name));
 
         root.SetLayerRecursively(5);

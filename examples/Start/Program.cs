@@ -6,45 +6,9 @@ using System.Linq;
 using AssetBundles;
 using LitJson;
 using UnityEngine;
-using UnityEngine.UI;
 
 public static class Program
 {
-    public static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        return child;
-    }
-
-    /// <summary>
-    /// The prefabs of the screens the first scene opens, as the editor would hold them.
-    /// </summary>
-    public static void AddPrefabs()
-    {
-        EngineHost.AddPrefab("Load/Prefabs/UpdateTestingUI", () =>
-        {
-            GameObject go = new GameObject("UpdateTestingUI");
-            UpdateTestingUI ui = go.AddComponent<UpdateTestingUI>();
-            ui.tip1 = Child(go, "tip1");
-            ui.tip2 = Child(go, "tip2");
-            ui.tip2_info = Child(ui.tip2, "info");
-            ui.tip2_info.AddComponent<Text>();
-            ui.downloadTipInfo = Child(go, "downloadTipInfo").AddComponent<Text>();
-            ui.downloadInfo = Child(go, "downloadInfo").AddComponent<Text>();
-            ui.downloadProgress = Child(go, "downloadProgress").AddComponent<Slider>();
-            return go;
-        });
-        EngineHost.AddPrefab("FuncModule/tipPanel", () =>
-        {
-            GameObject go = new GameObject("tipPanel");
-            TipPanel panel = go.AddComponent<TipPanel>();
-            panel.txtTip = Child(go, "tip").AddComponent<Text>();
-            panel.btnClose = Child(go, "btnClose");
-            return go;
-        });
-    }
-
     /// <summary>
     /// The logo scene, its animation ended: AssetBundleUpdate pointed at the bundle server, and LogoScript.
     /// </summary>
@@ -63,7 +27,6 @@ public static class Program
     {
         Application.persistentDataPath = Path.Combine(AppContext.BaseDirectory, "save");
         string url = BundleServer.Publish(Path.Combine(AppContext.BaseDirectory, "Bundles"), Path.Combine(AppContext.BaseDirectory, "server"));
-        AddPrefabs();
         AssetBundleUpdate update = BuildLogoScene(url);
 
         string shown = null;

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Text.Json;
 
@@ -20,6 +21,44 @@ namespace UnityEngine
             if (typeof(T) != typeof(TextAsset)) return EngineHost.Blank<T>(name);
             string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
             return File.Exists(file) ? (T)(Object)new TextAsset(File.ReadAllBytes(file)) { name = name } : null;
+        }
+
+        // A prefab the game ships as Resources/<path>.prefab (JSON: name, components with their bound
+        // fields, children), or else a blank placeholder.
+        internal static GameObject Prefab(string path)
+        {
+            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".prefab");
+            if (!File.Exists(file)) return EngineHost.Blank<GameObject>(path.Substring(path.LastIndexOf('/') + 1));
+            JsonElement root = JsonDocument.Parse(File.ReadAllText(file)).RootElement;
+            return new GameObject(root.GetProperty("name").GetString(), () => Build(root, null));
+        }
+
+        static GameObject Build(JsonElement node, Transform parent)
+        {
+            GameObject go = new GameObject(node.GetProperty("name").GetString());
+            if (parent != null) go.transform.SetParent(parent, false);
+            List<JsonElement> components = List(node, "components");
+            List<Component> added = components.ConvertAll(c => go.AddComponent(AppDomain.CurrentDomain.GetAssemblies()
+                .Select(a => a.GetType(c.GetProperty("type").GetString())).First(t => t != null)));
+            List(node, "children").ForEach(child => Build(child, go.transform));
+            for (int i = 0; i < added.Count; i++)
+            {
+                JsonElement fields;
+                if (!components[i].TryGetProperty("fields", out fields)) continue;
+                foreach (JsonProperty field in fields.EnumerateObject())
+                {
+                    FieldInfo info = added[i].GetType().GetField(field.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    GameObject target = go.transform.Find(field.Value.GetString()).gameObject;
+                    info.SetValue(added[i], info.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(info.FieldType));
+                }
+            }
+            return go;
+        }
+
+        static List<JsonElement> List(JsonElement node, string name)
+        {
+            JsonElement list;
+            return node.TryGetProperty(name, out list) ? list.EnumerateArray().ToList() : new List<JsonElement>();
         }
     }
 

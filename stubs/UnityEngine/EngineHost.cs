@@ -56,7 +56,6 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) { nextPressed.Add(key); }
         public static void MouseDown(int button, Vector3 position) { nextPressed.Add(button); mousePosition = position; }
         public static void ClickGUI(string label) { nextPressed.Add(label); }
-        public static void AddPrefab(string path, Func<GameObject> build) { prefabs[path] = new GameObject(path.Substring(path.LastIndexOf('/') + 1), build); }
 
         public static void Reset()
         {
@@ -79,7 +78,7 @@ namespace UnityEngine
         internal static GameObject Prefab(string path)
         {
             GameObject prefab;
-            if (!prefabs.TryGetValue(path, out prefab)) prefabs[path] = prefab = Blank<GameObject>(path.Substring(path.LastIndexOf('/') + 1));
+            if (!prefabs.TryGetValue(path, out prefab)) prefabs[path] = prefab = Resources.Prefab(path);
             return prefab;
         }
 
