@@ -93,6 +93,7 @@ public class PanelGetPrize : MonoBehaviour
     public void ClickOK()
     {
         Destroy(gameObject);
+        TeachManager.finshMission(TeachManager.BtnCloseGold);
     }
 }
 

@@ -90,10 +90,12 @@ public class ServerJobTests : SceneTest, System.IDisposable
 
         Prize().ClickOK();
         EngineHost.Frame();
+        Assert.False(TeachManager.TeachLayer.activeSelf);
+        Assert.False(TeachManager.isNextMy(TeachManager.BtnCloseGold));
         ads.connectors[AdsGoogle.ADS1].loaded = false;
         button.ShowAd();
-        RunUntil(() => Prize() != null, 3);
-        Assert.Same(container.transform, Prize().transform.parent);
+        EngineHost.Run(1);
+        Assert.Null(Prize());
     }
 
     [Fact]
