@@ -13,11 +13,18 @@ namespace UnityEngine
 {
     public static class Resources
     {
+        internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+
         public static Object Load(string path) { return Load<GameObject>(path); }
         public static T Load<T>(string path) where T : Object
         {
             string name = path.Substring(path.LastIndexOf('/') + 1);
-            if (typeof(T) == typeof(GameObject)) return (T)(Object)EngineHost.Prefab(path);
+            if (typeof(T) == typeof(GameObject))
+            {
+                GameObject prefab;
+                if (!prefabs.TryGetValue(path, out prefab)) prefabs[path] = prefab = Prefab(path, name);
+                return (T)(Object)prefab;
+            }
             if (typeof(T) != typeof(TextAsset)) return EngineHost.Blank<T>(name);
             string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
             return File.Exists(file) ? (T)(Object)new TextAsset(File.ReadAllBytes(file)) { name = name } : null;
@@ -25,10 +32,10 @@ namespace UnityEngine
 
         // A prefab the game ships as Resources/<path>.prefab (JSON: name, components with their bound
         // fields, children), or else a blank placeholder.
-        internal static GameObject Prefab(string path)
+        static GameObject Prefab(string path, string name)
         {
             string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".prefab");
-            if (!File.Exists(file)) return EngineHost.Blank<GameObject>(path.Substring(path.LastIndexOf('/') + 1));
+            if (!File.Exists(file)) return EngineHost.Blank<GameObject>(name);
             JsonElement root = JsonDocument.Parse(File.ReadAllText(file)).RootElement;
             return new GameObject(root.GetProperty("name").GetString(), () => Build(root, null));
         }

@@ -13,7 +13,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
-        static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
         static readonly List<MonoBehaviour> pendingWake = new List<MonoBehaviour>();
         static int building;
         internal static int frame;
@@ -63,7 +62,7 @@ namespace UnityEngine
             objects.Clear();
             coroutines.Clear();
             toDestroy.Clear();
-            prefabs.Clear();
+            Resources.prefabs.Clear();
             pressed.Clear();
             nextPressed.Clear();
             Time.time = Time.realtimeSinceStartup = Time.deltaTime = 0;
@@ -73,13 +72,6 @@ namespace UnityEngine
             Application.platform = RuntimePlatform.IPhonePlayer;
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Social.Reset();
-        }
-
-        internal static GameObject Prefab(string path)
-        {
-            GameObject prefab;
-            if (!prefabs.TryGetValue(path, out prefab)) prefabs[path] = prefab = Resources.Prefab(path);
-            return prefab;
         }
 
         internal static T Blank<T>(string name) where T : Object
