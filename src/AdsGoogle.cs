@@ -31,8 +31,14 @@ public class AdsGoogle : MonoBehaviour
         this.connector = starAds.Create(ADS2);
         this.connector_unityads = starAds.Create(ADS1);
 
-        // These are static connector events, so every AdsGoogle that runs Awake adds another set
-        // of handlers.
+        // These are static connector events, so the handlers of the AdsGoogle awakened before
+        // this one are taken off, and only the newest instance handles them.
+        if (single != null)
+        {
+            StarADSConnector.didFailToLoadInPlay -= single.HandleInterstitialFailedToLoad;
+            StarADSConnector.didDisplayInterstitial -= single.HandleInterstitialOpened;
+            StarADSConnector.didClose -= single.HandleInterstitialClosed;
+        }
         StarADSConnector.didFailToLoadInPlay += HandleInterstitialFailedToLoad;
         StarADSConnector.didDisplayInterstitial += HandleInterstitialOpened;
         StarADSConnector.didClose += HandleInterstitialClosed;

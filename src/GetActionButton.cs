@@ -15,6 +15,7 @@ public class GetActionButton : MonoBehaviour {
 
 	private bool isOK;
 	private bool isCallBackIng;
+	private bool isWatching;
 	public string zoneID = "actionVideo";
 	private int toWatchTimeTotal = 15;
 	private int toWatchTime;
@@ -135,6 +136,7 @@ public class GetActionButton : MonoBehaviour {
 	}
 
 	private void clickAds(JsonData obj){
+		isWatching = true;
 		if(AdsGoogle.single.IsReadyInterstitial ("UnityAds")){
 			NoTouch.Show (true);
 			AdsGoogle.single.ShowInterstitial ("UnityAds");
@@ -146,9 +148,12 @@ public class GetActionButton : MonoBehaviour {
 
 	/// <summary>
 	/// Type 1 is recorded as completed and type 2 as not completed. Any other type only hides the
-	/// overlay.
+	/// overlay. An ad that this button did not ask for is left to the button that did.
 	/// </summary>
 	void googleAdsCB1(int type){
+		if (!isWatching)
+			return;
+		isWatching = false;
 		if(type == 1){
 			Refresh(true);
 		} else if (type == 2){

@@ -17,6 +17,7 @@ public class GetCoinsButton : MonoBehaviour {
 
 	private bool isOK;
 	private bool isCallBackIng;
+	private bool isWatching;
 	public static string zoneID = "rewardedVideo";
 	private int toWatchTimeTotal = 15;
 	private int toWatchTime;
@@ -167,6 +168,7 @@ public class GetCoinsButton : MonoBehaviour {
 	}
 
 	private void clickAds(JsonData obj){
+		isWatching = true;
 		if(AdsGoogle.single.IsReadyInterstitial ("UnityAds")){
 			NoTouch.Show (true);
 			AdsGoogle.single.ShowInterstitial ("UnityAds");
@@ -178,6 +180,9 @@ public class GetCoinsButton : MonoBehaviour {
 	}
 
 	void googleAdsCB(int type){
+		if (!isWatching)
+			return;
+		isWatching = false;
 		if(type == 1){
 			Refresh(true);
 		}else if (type == 2){

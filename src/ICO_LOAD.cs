@@ -23,9 +23,11 @@ public class ICO_LOAD : MonoBehaviour
     public void loadTexture(string _url)
     {
         url = _url;
-        // An empty url hides the icon, without touching the current sprite.
+        // An empty url hides the icon, without touching the current sprite, and forgets the url
+        // shown, so that loading it again shows it.
         if (_url == string.Empty)
         {
+            saveUrl = null;
             gameObject.SetActive(false);
             return;
         }
@@ -58,6 +60,7 @@ public class ICO_LOAD : MonoBehaviour
     {
         // Kept so that a later Awake does not overwrite this sprite with the url load.
         spr1 = sp;
+        saveUrl = null;
        
         if (sp != null)
         {

@@ -285,7 +285,7 @@ public class LoadingProgressInfo
             if (onUpdate != null) {
                 onUpdate(ui, this);
             }
-            if (_pro >= 1) {
+            if (_pro >= (Type == ProgressType.Custom ? maxProgress : 1)) {
                 isDone = true;
                 if (onCompleted != null) {
                     onCompleted(ui, this);

@@ -152,7 +152,7 @@ public class LoginPanel : MonoBehaviour
         {
             SoundManage.single.PlaySoundEF(SoundManage.NAME_EF_CLICK);
         }
-        Application.OpenURL(string.Concat("http://203.0.113.10/auth/client/getPass/ResetPass.php", "?username=",userNameLogin.GetComponent<InputField>().text));
+        Application.OpenURL(string.Concat("http://203.0.113.10/auth/client/getPass/ResetPass.php", "?username=",System.Uri.EscapeDataString(userNameLogin.GetComponent<InputField>().text)));
     }
     public void endEidt()
     {

@@ -33,6 +33,7 @@ public class ScreenShots : MonoBehaviour
         // Pixels can only be read from the screen after rendering finishes for the frame.
         yield return new WaitForEndOfFrame();
 
+        Destroy(screenShot);
         screenShot = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.RGB24, false);
 
         screenShot.ReadPixels(rect, 0, 0);
@@ -48,7 +49,7 @@ public class ScreenShots : MonoBehaviour
     //截取指定目标相机的图像
     public void CaptureByCamera(Camera mCamera,Rect mRect)
     {
-        RenderTexture mRender = new RenderTexture((int)mRect.width, (int)mRect.height, 0);
+        RenderTexture mRender = new RenderTexture(Screen.width, Screen.height, 0);
 
         //临时设置相关相机的targetTexture为 rt, 并手动渲染相关相机
         mCamera.targetTexture = mRender;
@@ -57,6 +58,7 @@ public class ScreenShots : MonoBehaviour
 
         //激活这个rt, 并从中读取像素。
         RenderTexture.active = mRender;
+        Destroy(screenShot);
         screenShot = new Texture2D((int)mRect.width, (int)mRect.height, TextureFormat.RGB24,false);
         screenShot.ReadPixels(mRect, 0, 0);// 注：这个时候, 它是从RenderTexture.active中读取像素
         screenShot.Apply();

@@ -101,6 +101,11 @@ public class AssetJobTests : SceneTest
 
         icon.loadTexture(string.Empty);
         Assert.False(icon.gameObject.activeSelf);
+        icon.loadTexture("icon/cost/spar6");
+        Assert.True(icon.gameObject.activeSelf);
+        icon.loadTexture(new Sprite());
+        icon.loadTexture("icon/cost/spar6");
+        Assert.Equal("spar6", icon.GetComponent<Image>().sprite.name);
         icon.loadTexture("icon/cost/none");
         Assert.False(icon.gameObject.activeSelf);
 
@@ -141,6 +146,9 @@ public class AssetJobTests : SceneTest
         Assert.Equal(8 * 8 * 3, new FileInfo(Path.Combine(Application.persistentDataPath, "ScreenshotDefend.png")).Length);
         Assert.Null(camera.targetTexture);
         Assert.Null(RenderTexture.active);
+        shots.CaptureByCamera(camera, new Rect(8, 8, 4, 2));
+        Assert.Equal(4 * 2 * 3, new FileInfo(Path.Combine(Application.persistentDataPath, "ScreenshotDefend.png")).Length);
+        EngineHost.Frame();
 
         shots.CaptureScreenshot();
         Assert.Equal(Screen.width * Screen.height * 3, new FileInfo(jpg).Length);

@@ -40,6 +40,10 @@ public class ScreenJobTests : SceneTest
         Assert.False(ads.IsReadyInterstitial());
         ads.ShowInterstitial();
         Assert.Equal(AdsGoogle.TYPE_ERRO_INTERS, events[2]);
+        Add<StarADS>("ads again").gameObject.AddComponent<AdsGoogle>();
+        AdsGoogle.single.ShowInterstitial();
+        EngineHost.Frame();
+        Assert.Equal(4, events.Count);
         AdsGoogle.OnEvent = null;
     }
 

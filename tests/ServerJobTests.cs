@@ -38,6 +38,9 @@ public class ServerJobTests : SceneTest, System.IDisposable
     [Fact]
     public void WatchingAnAdForActionPointsOpensThePrizeFromTheServer()
     {
+        PlayerPrefs.SetInt("teachStep", TeachManager.BtnCloseGold + 1);
+        GetCoinsButton gold;
+        Cell<GoldCell, GetCoinsButton>(out gold);
         GetActionButton button;
         ActionCell cell = Cell<ActionCell, GetActionButton>(out button);
         EngineHost.Frame();
@@ -51,6 +54,9 @@ public class ServerJobTests : SceneTest, System.IDisposable
         Assert.Equal(GameServer.ActionReward.ToString(), Prize().txtNum.text);
         Assert.Equal(string.Empty, Prize().txtInfo.text);
         Assert.False(GameObject.Find("noTouch(Clone)"));
+        Prize().ClickOK();
+        EngineHost.Run(1);
+        Assert.Null(Prize());
     }
 
     [Fact]

@@ -137,9 +137,9 @@ namespace UnityEngine
             GameObject go = obj as GameObject;
             if (go == null)
             {
-                Component component = (Component)obj;
-                if (component is MonoBehaviour && ((MonoBehaviour)component).awoken) Call(component, "OnDestroy");
-                component.destroyed = true;
+                MonoBehaviour behaviour = obj as MonoBehaviour;
+                if (behaviour != null && behaviour.awoken) Call(behaviour, "OnDestroy");
+                obj.destroyed = true;
                 return;
             }
             foreach (Transform child in go.transform) DestroyNow(child.gameObject);

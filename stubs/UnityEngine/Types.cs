@@ -72,6 +72,7 @@ namespace UnityEngine
     }
 
     // Nothing is rendered: the pixels read are the blank screen's, and the encoders give them raw.
+    // A read that falls outside its source (the active render texture, else the screen) fails.
     public class Texture2D : Texture
     {
         byte[] pixels;
@@ -81,7 +82,14 @@ namespace UnityEngine
             this.height = height;
             pixels = new byte[width * height * 3];
         }
-        public void ReadPixels(Rect source, int destX, int destY) { Array.Clear(pixels, 0, pixels.Length); }
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            int w = RenderTexture.active != null ? RenderTexture.active.width : Screen.width;
+            int h = RenderTexture.active != null ? RenderTexture.active.height : Screen.height;
+            if (source.x < 0 || source.y < 0 || source.x + source.width > w || source.y + source.height > h)
+                throw new ArgumentException("Trying to read pixels out of bounds");
+            Array.Clear(pixels, 0, pixels.Length);
+        }
         public void Apply() { }
         public byte[] EncodeToPNG() { return (byte[])pixels.Clone(); }
         public byte[] EncodeToJPG() { return (byte[])pixels.Clone(); }
