@@ -141,13 +141,14 @@ public class AssetJobTests : SceneTest
         EngineHost.Frame();
         Assert.Equal(4 * 2 * 3, new FileInfo(jpg).Length);
 
+        string png = Path.Combine(Application.persistentDataPath, "ScreenshotDefend.png");
         Camera camera = Add<Camera>("camera");
         shots.CaptureByCamera(camera, new Rect(0, 0, 8, 8));
-        Assert.Equal(8 * 8 * 3, new FileInfo(Path.Combine(Application.persistentDataPath, "ScreenshotDefend.png")).Length);
+        Assert.Equal(8 * 8 * 3, new FileInfo(png).Length);
         Assert.Null(camera.targetTexture);
         Assert.Null(RenderTexture.active);
         shots.CaptureByCamera(camera, new Rect(8, 8, 4, 2));
-        Assert.Equal(4 * 2 * 3, new FileInfo(Path.Combine(Application.persistentDataPath, "ScreenshotDefend.png")).Length);
+        Assert.Equal(4 * 2 * 3, new FileInfo(png).Length);
         EngineHost.Frame();
 
         shots.CaptureScreenshot();
