@@ -64,23 +64,23 @@ public class Func : MonoBehaviour {
 
         if (num < 1000)
         {
-            numStr = Convert.ToDouble(num) + "";
+            numStr = num + "";
         }
         else if (num >= 1000 && num < 1000 * 1000)
         {
             // Truncates to two decimals: 12345 / 10 = 1234.5, floored 1234, / 100 = 12.34K.
-            numStr = Math.Floor((System.Double)num / 10) / 100 + "K";
+            numStr = Math.Floor(num / 10) / 100 + "K";
         }
         else if (num >= 1000 * 1000 && num < 1000 * 1000 * 100)
         {
             // The M range stops at 100 million, so 123456789 falls to the next branch:
             // floor(123456789 / 1000000) = 123, / 100 = 1.23E.
-            numStr = Math.Floor((System.Double)num / 10000) / 100 + "M";
+            numStr = Math.Floor(num / 10000) / 100 + "M";
         }
         else if (num >= 1000 * 1000 * 100)
         {
             // E means hundreds of millions divided by 100; 5000000000 gives 50E.
-            numStr = Math.Floor((System.Double)num / (1000 * 1000)) / 100 + "E";
+            numStr = Math.Floor(num / (1000 * 1000)) / 100 + "E";
         }
 
         return numStr;
@@ -99,19 +99,19 @@ public class Func : MonoBehaviour {
         {
             // Float input below 1000 is rounded to two decimals rather than floored, unlike the
             // scaled branches.
-            numStr = Math.Round((System.Single)num, 2) + "";
+            numStr = Math.Round(num, 2) + "";
         }
         else if (num >= 1000 && num < 1000 * 1000)
         {
-            numStr = Math.Floor((System.Single)(num / 10)) / 100 + "K";
+            numStr = Math.Floor(num / 10) / 100 + "K";
         }
         else if (num >= 1000 * 1000 && num < 1000 * 1000 * 100)
         {
-            numStr = Math.Floor((System.Single)(num / 10000)) / 100 + "M";
+            numStr = Math.Floor(num / 10000) / 100 + "M";
         }
         else if (num >= 1000 * 1000 * 100)
         {
-            numStr = Math.Floor((System.Single)(num / (1000 * 1000))) / 100 + "E";
+            numStr = Math.Floor(num / (1000 * 1000)) / 100 + "E";
         }
 
         return numStr; 

@@ -13,7 +13,7 @@ public class NoTouch
     {
         if (!blocker)
         {
-            blocker = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("FuncModule/noTouch"));
+            blocker = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("FuncModule/noTouch"));
             UnityEngine.Object.DontDestroyOnLoad(blocker);
         }
         blocker.SetActive(true);
@@ -44,7 +44,7 @@ public class TipPanel : MonoBehaviour
     /// </summary>
     public static void showTip(string tip, Action onOK = null, bool mustConfirm = false)
     {
-        GameObject go = (GameObject)Instantiate(Resources.Load<GameObject>("FuncModule/tipPanel"));
+        GameObject go = Instantiate(Resources.Load<GameObject>("FuncModule/tipPanel"));
         TipPanel panel = go.GetComponent<TipPanel>();
         panel.txtTip.text = tip;
         panel.onOK = onOK;
@@ -73,7 +73,7 @@ public class PanelGetPrize : MonoBehaviour
 
     public static void ShowGetPrize(string title, string iconUrl, int num, string info = "", GameObject parent = null)
     {
-        GameObject go = (GameObject)Instantiate(Resources.Load<GameObject>("FuncModule/panelGetPrize"));
+        GameObject go = Instantiate(Resources.Load<GameObject>("FuncModule/panelGetPrize"));
         if (parent != null)
         {
             go.transform.SetParent(parent.transform, false);

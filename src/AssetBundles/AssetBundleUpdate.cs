@@ -186,9 +186,9 @@ namespace AssetBundles
 		{
 			if (instance == null)
 			{
-				GameObject testINGUIRES = (GameObject)Resources.Load("Load/Prefabs/UpdateTestingUI") as GameObject;
-				testINGUIRES = (GameObject)GameObject.Instantiate(testINGUIRES);
-				return testINGUIRES.GetComponent<UpdateTestingUI>();
+				GameObject testingUI = Resources.Load("Load/Prefabs/UpdateTestingUI") as GameObject;
+				testingUI = GameObject.Instantiate(testingUI);
+				return testingUI.GetComponent<UpdateTestingUI>();
 			}
 			return instance;
 		}
