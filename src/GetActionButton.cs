@@ -71,13 +71,13 @@ public class GetActionButton : MonoBehaviour {
 			if (toWatchTime > 0) {
 				toWatchTime--;
 				if(IsReady()){
-					if (AdsGoogle.single.IsReadyInterstitial ("UnityAds")) {
+					if (AdsGoogle.single.IsReadyInterstitial (AdsGoogle.ADS1)) {
 						NoTouch.Show (true);
 						toWatchTime = 0;
-						AdsGoogle.single.ShowInterstitial ("UnityAds");
+						AdsGoogle.single.ShowInterstitial (AdsGoogle.ADS1);
 					} else if(toWatchTime == 0){
 						AdsGoogle.single.HideInterstitial ();
-						googleAdsCB1 (2);
+						googleAdsCB1 (AdsGoogle.TYPE_ERRO_INTERS);
 					}
 				}
 			}
@@ -137,9 +137,9 @@ public class GetActionButton : MonoBehaviour {
 
 	private void clickAds(JsonData obj){
 		isWatching = true;
-		if(AdsGoogle.single.IsReadyInterstitial ("UnityAds")){
+		if(AdsGoogle.single.IsReadyInterstitial (AdsGoogle.ADS1)){
 			NoTouch.Show (true);
-			AdsGoogle.single.ShowInterstitial ("UnityAds");
+			AdsGoogle.single.ShowInterstitial (AdsGoogle.ADS1);
 		} else {
 			NoTouch.Show (true);
 			toWatchTime = toWatchTimeTotal;
@@ -147,16 +147,16 @@ public class GetActionButton : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Type 1 is recorded as completed and type 2 as not completed. Any other type only hides the
-	/// overlay. An ad that this button did not ask for is left to the button that did.
+	/// A closed ad is recorded as completed and a failed one as not completed. Any other type only
+	/// hides the overlay. An ad that this button did not ask for is left to the button that did.
 	/// </summary>
 	void googleAdsCB1(int type){
 		if (!isWatching)
 			return;
 		isWatching = false;
-		if(type == 1){
+		if(type == AdsGoogle.TYPE_CLOSE_INTERS){
 			Refresh(true);
-		} else if (type == 2){
+		} else if (type == AdsGoogle.TYPE_ERRO_INTERS){
 			Refresh (false);
 		}
 		NoTouch.Hide ();

@@ -88,13 +88,13 @@ public class GetCoinsButton : MonoBehaviour {
 			if (toWatchTime > 0) {
 				toWatchTime--;
 				if(IsReady()){
-					if (AdsGoogle.single.IsReadyInterstitial ("UnityAds")) {
+					if (AdsGoogle.single.IsReadyInterstitial (AdsGoogle.ADS1)) {
 						NoTouch.Show (true);
 						toWatchTime = 0;
-						AdsGoogle.single.ShowInterstitial ("UnityAds");
+						AdsGoogle.single.ShowInterstitial (AdsGoogle.ADS1);
 					} else if(toWatchTime == 0){
 						AdsGoogle.single.HideInterstitial ();
-						googleAdsCB (2);
+						googleAdsCB (AdsGoogle.TYPE_ERRO_INTERS);
 					}
 				}
 			}
@@ -169,9 +169,9 @@ public class GetCoinsButton : MonoBehaviour {
 
 	private void clickAds(JsonData obj){
 		isWatching = true;
-		if(AdsGoogle.single.IsReadyInterstitial ("UnityAds")){
+		if(AdsGoogle.single.IsReadyInterstitial (AdsGoogle.ADS1)){
 			NoTouch.Show (true);
-			AdsGoogle.single.ShowInterstitial ("UnityAds");
+			AdsGoogle.single.ShowInterstitial (AdsGoogle.ADS1);
 		} else {
 			NoTouch.Show (true);
 			// This starts the 15-tick fallback wait handled in onTimer.
@@ -183,9 +183,9 @@ public class GetCoinsButton : MonoBehaviour {
 		if (!isWatching)
 			return;
 		isWatching = false;
-		if(type == 1){
+		if(type == AdsGoogle.TYPE_CLOSE_INTERS){
 			Refresh(true);
-		}else if (type == 2){
+		}else if (type == AdsGoogle.TYPE_ERRO_INTERS){
 			Refresh (false);
 		}
 		NoTouch.Hide ();
