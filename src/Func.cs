@@ -58,7 +58,7 @@ public class Func : MonoBehaviour {
      /// <returns>带缩写</returns>
     public static string NumAddUint(System.Double num)
     {
-        // Only negative NaN-free inputs below 1000 take the first branch; NaN matches no branch
+        // Every input below 1000, negative ones too, takes the first branch; NaN matches no branch
         // and returns "0".
         string numStr = "0";
 
@@ -238,9 +238,7 @@ public class Func : MonoBehaviour {
             }
         }
 
-        string[] arr = { assetBundleName.ToLower(), urlArr[len - 1] };
-
-        return arr;
+        return new string[] { assetBundleName.ToLower(), urlArr[len - 1] };
     }
 
     /// <summary>
@@ -286,8 +284,7 @@ public class Func : MonoBehaviour {
                 }
                 else
                 {
-                    int tempHour = hour / 24;
-                    str += tempHour + "天";
+                    str += hour / 24 + "天";
                     return str;
                 }
                 str += ":";
@@ -338,8 +335,7 @@ public class Func : MonoBehaviour {
     public long getLocalTimeStamp()
     {
         DateTime startTime = new DateTime(1970, 1, 1);
-        // Ticks are 100 ns, so dividing by 10,000,000 yields whole seconds.
-        return (DateTime.UtcNow.Ticks - startTime.Ticks) / 10000000;
+        return (DateTime.UtcNow.Ticks - startTime.Ticks) / TimeSpan.TicksPerSecond;
     }
 
     /// <summary>
@@ -349,10 +345,8 @@ public class Func : MonoBehaviour {
     /// <returns>long</returns>
     public long ConvertDateTime2Long(System.DateTime time)
     {
-        long result;
         DateTime startTime = new DateTime(1970, 1, 1);
-        result = (time.ToUniversalTime().Ticks - startTime.Ticks) / 10000000;
-        return result;
+        return (time.ToUniversalTime().Ticks - startTime.Ticks) / TimeSpan.TicksPerSecond;
     }
 
     /// <summary>
@@ -381,10 +375,8 @@ public class Func : MonoBehaviour {
     /// <returns>int</returns>
     public int ConvertDateTimeInt(System.DateTime time)
     {
-        int intResult = 0;
         DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
-        intResult = (int)(time - startTime).TotalSeconds;
-        return intResult;
+        return (int)(time - startTime).TotalSeconds;
     }
 
    /// <summary>
@@ -393,9 +385,7 @@ public class Func : MonoBehaviour {
     public long GetUnixTimestamp()
     {
         DateTime startTime = new DateTime(1970, 1, 1);
-        // Dividing ticks by 10,000 yields milliseconds, not seconds.
-        long timeStamp = (DateTime.UtcNow.Ticks - startTime.Ticks) / 10000;
-        return timeStamp;
+        return (DateTime.UtcNow.Ticks - startTime.Ticks) / TimeSpan.TicksPerMillisecond;
     }
 
     /// <summary>
@@ -403,9 +393,8 @@ public class Func : MonoBehaviour {
     /// </summary>
     public int DayInterval(long t1,long t2)
     {
-        long t = t1 - t2;
         // Both arguments are in seconds; the cast truncates toward zero, so a partial day counts
         // as none.
-        return (int)(t / 86400f);
+        return (int)((t1 - t2) / 86400f);
     }
 }
