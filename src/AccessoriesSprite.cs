@@ -21,14 +21,14 @@ public class AccessoriesSprite : MonoBehaviour {
         {
             addItem();
         } 
-        getDAta();
+        getData();
 	}
 
     /// <summary> 测试数据库 </summary>
-    private void getDAta()
+    private void getData()
     {
-        Base_skill aaa = Singleton.Instance.DBH.SelectFirstDB<Base_skill>("base_skill", "id=1", string.Empty);
-        Debuger.Log("技能test:"+aaa.info);
+        Base_skill baseSkill = Singleton.Instance.DBH.SelectFirstDB<Base_skill>("base_skill", "id=1", string.Empty);
+        Debuger.Log("技能test:"+baseSkill.info);
     }
 
     private void addItem()

@@ -21,8 +21,6 @@ public class BossDragon : MonoBehaviour {
             clip_names[i] = clip.name;
             i++;
         }
-
-        BoxCollider2D[] a = gameObject.GetComponentsInChildren<BoxCollider2D>();
 	}
 	
     void OnGUI()

@@ -57,7 +57,7 @@ public class GameCenterManager : MonoBehaviour
     public static void reportScoreLv()
     {
         string board = "lvRank" + DataPort.user.data.uid;
-        string sqlLv = PlayerPrefs.GetString(board, string.Empty);
+        string reportedScore = PlayerPrefs.GetString(board, string.Empty);
         int scoreLv = 0;
 
         User_pet userPet = DataPort.pet.GetUserPetWithPid(1001);
@@ -74,11 +74,11 @@ public class GameCenterManager : MonoBehaviour
         {
             scoreLv += userPet.lv;
         }
-        if (sqlLv.Equals(scoreLv.ToString()) || scoreLv == 0)
+        if (reportedScore.Equals(scoreLv.ToString()) || scoreLv == 0)
         {
             return;
         }
-        Debuger.Log(sqlLv + "," + scoreLv);
+        Debuger.Log(reportedScore + "," + scoreLv);
 #if UNITY_IOS
         Social.ReportScore(scoreLv, "lvRank" + rankId, (bool success) =>
         {
@@ -105,9 +105,9 @@ public class GameCenterManager : MonoBehaviour
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             string board = "relicsRank" + DataPort.user.data.uid;
-            string sqlLv = PlayerPrefs.GetString(board, string.Empty);
+            string reportedScore = PlayerPrefs.GetString(board, string.Empty);
             int scoreRelics = DataPort.relics.getRelicsAllNum();
-            if (sqlLv.Equals(scoreRelics.ToString()) || scoreRelics == 0)
+            if (reportedScore.Equals(scoreRelics.ToString()) || scoreRelics == 0)
             {
                 return;
             }
@@ -136,10 +136,10 @@ public class GameCenterManager : MonoBehaviour
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             string board = "killRank" + DataPort.user.data.uid;
-            string sqlLv = PlayerPrefs.GetString(board, string.Empty);
+            string reportedScore = PlayerPrefs.GetString(board, string.Empty);
             User_achieve userAchive = DataPort.achieve.GetUserAchieveIndex(2);
             int scoreKill = userAchive.progress;
-            if (sqlLv.Equals(scoreKill.ToString()) || scoreKill == 0)
+            if (reportedScore.Equals(scoreKill.ToString()) || scoreKill == 0)
             {
                 return;
             }
@@ -168,9 +168,9 @@ public class GameCenterManager : MonoBehaviour
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
             string board = "killDragonRank" + DataPort.user.data.uid;
-            string sqlLv = PlayerPrefs.GetString(board, string.Empty);
+            string reportedScore = PlayerPrefs.GetString(board, string.Empty);
             int scoreKillDragon = DataPort.user.data.killDragonNum;
-            if (sqlLv.Equals(scoreKillDragon.ToString()) || scoreKillDragon == 0)
+            if (reportedScore.Equals(scoreKillDragon.ToString()) || scoreKillDragon == 0)
             {
                 return;
             }

@@ -21,14 +21,14 @@ public class HitDirection : MonoBehaviour
     {
         if (coll.gameObject.tag == "Player")
         {
-            Rigidbody2D rp = gameObject.GetComponent<Rigidbody2D>();
-            Vector3 tmpVelocity = rp.velocity.normalized;
-            if (tmpVelocity.y < 0)
+            Rigidbody2D rigid = gameObject.GetComponent<Rigidbody2D>();
+            Vector3 direction = rigid.velocity.normalized;
+            if (direction.y < 0)
             {
-                tmpVelocity.y *= -1;
+                direction.y *= -1;
             }
-            rp.velocity = tmpVelocity * 23;
-            Debuger.Log("velocity : " + rp.velocity);
+            rigid.velocity = direction * 23;
+            Debuger.Log("velocity : " + rigid.velocity);
         }
     }
 }

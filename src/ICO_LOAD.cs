@@ -7,13 +7,13 @@ public class ICO_LOAD : MonoBehaviour
     private string url;
     public static Color ColorAN = new Color(0.5f, 0.5f, 0.5f);
     private string saveUrl;
-    private Sprite spr1;
+    private Sprite assignedSprite;
 
 
     void Awake()
     {
         // Skips the serialized url when a sprite was already assigned directly before Awake ran.
-        if(spr1==null)
+        if(assignedSprite==null)
                     loadTexture(url);    
     }
 
@@ -38,10 +38,10 @@ public class ICO_LOAD : MonoBehaviour
             return;
         }
         saveUrl = _url;
-        Sprite texture = Func.getResourcesImage(_url);
-        if (texture != null)
+        Sprite sprite = Func.getResourcesImage(_url);
+        if (sprite != null)
         {
-            gameObject.GetComponent<Image>().sprite = texture;
+            gameObject.GetComponent<Image>().sprite = sprite;
             gameObject.SetActive(true);
         }
         else
@@ -59,7 +59,7 @@ public class ICO_LOAD : MonoBehaviour
     public void loadTexture(Sprite sp)
     {
         // Kept so that a later Awake does not overwrite this sprite with the url load.
-        spr1 = sp;
+        assignedSprite = sp;
         saveUrl = null;
        
         if (sp != null)

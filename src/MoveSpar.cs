@@ -6,18 +6,16 @@ public class MoveSpar : MonoBehaviour, IPlayController
     public void moveGetSpar(float moveX, float moveY)
     {
         this.gameObject.SetActive(true);
-        Hashtable ht1 = new Hashtable();
-
-        ht1 = new Hashtable();
+        Hashtable args = new Hashtable();
         // Same 1.5 second local move as MoveGold; the object destroys itself on arrival.
-        ht1.Add("time", 3.0f / 2.0f);
-        ht1.Add("islocal", true);
-        ht1.Add("x", moveX);
-        ht1.Add("y", moveY);
+        args.Add("time", 1.5f);
+        args.Add("islocal", true);
+        args.Add("x", moveX);
+        args.Add("y", moveY);
 
-        ht1.Add("oncomplete", "TweenEnd");
+        args.Add("oncomplete", "TweenEnd");
 
-        iTween.MoveTo(this.gameObject, ht1);
+        iTween.MoveTo(this.gameObject, args);
         GameGlobal.om_coin_manager.Add(this.gameObject);
     }
 

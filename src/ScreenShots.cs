@@ -18,8 +18,8 @@ public class ScreenShots : MonoBehaviour
             {
                 // Lazily creates the singleton from the "ScreenShots" prefab under Resources on
                 // first access.
-                GameObject main = Resources.Load<GameObject>("ScreenShots");
-                _instance = Instantiate(main).GetComponent<ScreenShots>();
+                GameObject prefab = Resources.Load<GameObject>("ScreenShots");
+                _instance = Instantiate(prefab).GetComponent<ScreenShots>();
             }
             return _instance;
         }
