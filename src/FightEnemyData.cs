@@ -49,38 +49,37 @@ public class FightEnemyData
 
         List<FightEnemyData> aEnemyData = new List<FightEnemyData>();
 
-        string b = baseFight.data;
         //以逗号分隔开
-        string[] str = b.Split(',');
+        string[] entries = baseFight.data.Split(',');
 
 
-        for (int i = 0; i < str.Length; i++)
+        for (int i = 0; i < entries.Length; i++)
         {
-            FightEnemyData enenmyData = new FightEnemyData();
+            FightEnemyData enemyData = new FightEnemyData();
             //提取每个字符串
-            if (str[i] != string.Empty)
+            if (entries[i] != string.Empty)
             {
-                string[] c = str[i].Split('|');
+                string[] fields = entries[i].Split('|');
 
                 // Each non-empty entry needs at least seven '|' fields. Fewer throws
                 // IndexOutOfRangeException.
-                for (int j = 0; j < c.Length; j++)
+                for (int j = 0; j < fields.Length; j++)
                 {
-                    enenmyData.e_Id = int.Parse(c[0]);
-                    enenmyData.e_Num = int.Parse(c[1]);
-                    enenmyData.e_Position = c[2].Split('_');
-                    if (c[3] != "0")
+                    enemyData.e_Id = int.Parse(fields[0]);
+                    enemyData.e_Num = int.Parse(fields[1]);
+                    enemyData.e_Position = fields[2].Split('_');
+                    if (fields[3] != "0")
                     {
-                        enenmyData.e_RewardData = GetReward(c[3].Split('&'));
+                        enemyData.e_RewardData = GetReward(fields[3].Split('&'));
                     }
-                    enenmyData.e_Hp = float.Parse(c[4]);
+                    enemyData.e_Hp = float.Parse(fields[4]);
                     // Any value other than "0" counts as true.
-                    enenmyData.e_Loop = c[5].Equals("0") ? false : true;
-                    enenmyData.e_Boss = c[6].Equals("0") ? false : true;
+                    enemyData.e_Loop = fields[5].Equals("0") ? false : true;
+                    enemyData.e_Boss = fields[6].Equals("0") ? false : true;
                 }
 
             }
-            aEnemyData.Add(enenmyData);
+            aEnemyData.Add(enemyData);
         }
         return aEnemyData;
     }
@@ -96,36 +95,36 @@ public class FightEnemyData
 
         for (int i = 0; i < rewardData.Length; i++)
         {
-            FightRewardData rewardData1 = new FightRewardData();
-            string[] r = rewardData[i].Split('$');
-            for (int j = 0; j < r.Length; j++)
+            FightRewardData reward = new FightRewardData();
+            string[] parts = rewardData[i].Split('$');
+            for (int j = 0; j < parts.Length; j++)
             {
                 //提取出掉落的道具相关数据 ,
                 if (j == 0)
                 {
                     //掉落道具的详细数据 ,多表一的关系,需要再此对象下有集合对象
-                    string[] s = r[0].Split(':');
-                    rewardData1.reward_Id = int.Parse(s[0]);
-                    string[] a = s[1].Split('/');
+                    string[] idAndGoods = parts[0].Split(':');
+                    reward.reward_Id = int.Parse(idAndGoods[0]);
+                    string[] goodsPieces = idAndGoods[1].Split('/');
 
                     //遍历出多个掉落数据
-                    for (int k = 0; k < a.Length; k++)
+                    for (int k = 0; k < goodsPieces.Length; k++)
                     {
                         FightGoodsData goodsData = new FightGoodsData();
-                        string[] g = a[k].Split('_');
-                        goodsData.wp_name = g[0];
-                        goodsData.wp_Num = int.Parse(g[1]);
-                        goodsData.wp_pro = float.Parse(g[2]);
-                        rewardData1.reward_Wpdata.Add(goodsData);
+                        string[] goodsFields = goodsPieces[k].Split('_');
+                        goodsData.wp_name = goodsFields[0];
+                        goodsData.wp_Num = int.Parse(goodsFields[1]);
+                        goodsData.wp_pro = float.Parse(goodsFields[2]);
+                        reward.reward_Wpdata.Add(goodsData);
                     }
                 }
                 else
                 {
-                    rewardData1.reward_Multiselect = int.Parse(r[1]);
-                    rewardData1.reward_fallPro = float.Parse(r[2]);
+                    reward.reward_Multiselect = int.Parse(parts[1]);
+                    reward.reward_fallPro = float.Parse(parts[2]);
                 }
             }
-            aRewardData.Add(rewardData1);
+            aRewardData.Add(reward);
         }
         return aRewardData;
     }
@@ -136,11 +135,11 @@ public class FightEnemyData
         // Wave must be comma-separated integers. An empty or non-numeric piece throws
         // FormatException.
         Base_copy baseCopy = Singleton.Instance.DBH.SelectFirstDB<Base_copy>("Base_copy", "id=" + wave, string.Empty);
-        string[] b = baseCopy.Wave.Split(',');
+        string[] waves = baseCopy.Wave.Split(',');
         List<int> result = new List<int>();
-        for (int i = 0; i < b.Length; i++)
+        for (int i = 0; i < waves.Length; i++)
         {
-            result.Add(int.Parse(b[i]));
+            result.Add(int.Parse(waves[i]));
         }
         return result;
     }
@@ -152,13 +151,13 @@ public class FightEnemyData
         result.id = baseCopy.id;
         result.goldNum = baseCopy.goldNum;
         result.GoldOut = baseCopy.GoldOut;
-        string[] a = baseCopy.Wave.Split(',');
-        List<int> b = new List<int>();
-        for (int i = 0; i < a.Length; i++)
+        string[] waves = baseCopy.Wave.Split(',');
+        List<int> waveIds = new List<int>();
+        for (int i = 0; i < waves.Length; i++)
         {
-            b.Add(int.Parse(a[i]));
+            waveIds.Add(int.Parse(waves[i]));
         }
-        result.c_Wave = b;
+        result.c_Wave = waveIds;
 
         return result;
     }

@@ -43,8 +43,8 @@ public class LogoScript : MonoBehaviour {
                 AssetBundleUpdate.IsLoadLoadManager = true;
                 LoadManager.Instance.Init();
                 Singleton.Instance.InitDB();
-                string[] ass = { "player_part/p_bai", "player_part/p_bing", "player_part/p_hd", "player_part/p_hd2", "player_part/p_hong", "player_part/p_jj", "player_part/p_jl", "player_part/p_mj", "player_part/p_mogui", "player_part/p_ws", "player_part/p_zi", "icon/achieve", "icon/copy", "icon/cost", "icon/equip", "icon/equipsuit", "icon/load", "icon/pet", "icon/relics", "icon/screenshot", "icon/skillicon", "icon/sparbuy", "bgp", "enemys", "enemys1", "language" };
-                LoadManager.LoadAssetBundle(ass, "unloadBunlde", null, null, ((arg3, arg4) =>
+                string[] bundleNames = { "player_part/p_bai", "player_part/p_bing", "player_part/p_hd", "player_part/p_hd2", "player_part/p_hong", "player_part/p_jj", "player_part/p_jl", "player_part/p_mj", "player_part/p_mogui", "player_part/p_ws", "player_part/p_zi", "icon/achieve", "icon/copy", "icon/cost", "icon/equip", "icon/equipsuit", "icon/load", "icon/pet", "icon/relics", "icon/screenshot", "icon/skillicon", "icon/sparbuy", "bgp", "enemys", "enemys1", "language" };
+                LoadManager.LoadAssetBundle(bundleNames, "unloadBunlde", null, null, ((arg3, arg4) =>
                 {
                     isOk = true;
                 }));
@@ -76,7 +76,7 @@ public class LogoScript : MonoBehaviour {
             if (AssetBundleUpdate.IsInitialize)
             {
                 checkUpdate = true;
-                string[] ass = {
+                string[] bundleNames = {
                                    "player_part/p_bai",
                                    "player_part/p_bing",
                                    "player_part/p_hd",
@@ -108,10 +108,10 @@ public class LogoScript : MonoBehaviour {
                                    "language"
                                    
                                };
-                System.Collections.Generic.List<string> list_ass = new System.Collections.Generic.List<string>(ass);
-                list_ass.AddRange(AssetBundleUpdate.LoadFirstAssets(updateTesting, null, null));
+                System.Collections.Generic.List<string> bundleNameList = new System.Collections.Generic.List<string>(bundleNames);
+                bundleNameList.AddRange(AssetBundleUpdate.LoadFirstAssets(updateTesting, null, null));
 
-                updateTesting.LoadAssets(list_ass.ToArray(), updateTestingKey);
+                updateTesting.LoadAssets(bundleNameList.ToArray(), updateTestingKey);
 
                 SocketController.hideLoading();
             }
