@@ -24,7 +24,7 @@ public class GetActionButton : MonoBehaviour {
 	}
 
 	void Start(){
-		AdsGoogle.OnEvent += googleAdsCB1;
+		AdsGoogle.OnEvent += googleAdsCB;
 	}
 
 	public void StartInit(ActionCell _cell){
@@ -77,7 +77,7 @@ public class GetActionButton : MonoBehaviour {
 						AdsGoogle.single.ShowInterstitial (AdsGoogle.ADS1);
 					} else if(toWatchTime == 0){
 						AdsGoogle.single.HideInterstitial ();
-						googleAdsCB1 (AdsGoogle.TYPE_ERRO_INTERS);
+						googleAdsCB (AdsGoogle.TYPE_ERRO_INTERS);
 					}
 				}
 			}
@@ -150,7 +150,7 @@ public class GetActionButton : MonoBehaviour {
 	/// A closed ad is recorded as completed and a failed one as not completed. Any other type only
 	/// hides the overlay. An ad that this button did not ask for is left to the button that did.
 	/// </summary>
-	void googleAdsCB1(int type){
+	void googleAdsCB(int type){
 		if (!isWatching)
 			return;
 		isWatching = false;
@@ -169,7 +169,7 @@ public class GetActionButton : MonoBehaviour {
 	void OnDestroy(){
 		// Both events are static or global. Unsubscribing here keeps them from calling into a
 		// destroyed button.
-		AdsGoogle.OnEvent -= googleAdsCB1;
+		AdsGoogle.OnEvent -= googleAdsCB;
 		TimerGlobal.single.onTimerSecond -= onTimerAction;
 	}
 }
